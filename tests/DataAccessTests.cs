@@ -37,6 +37,7 @@ namespace MassSpecDataReaderTests
             reader.CloseDataFile();
             Assert.Null(reader.FileInformation);
             Assert.False(reader.RefreshDataFile(out isNewDataPresent));
+            Directory.Delete(Path.GetDirectoryName(folder), true);
         }
 
         [Fact]
