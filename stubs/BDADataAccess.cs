@@ -170,7 +170,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         }
                         else
                         {
-                            BDASpecData data = scan.Spectrum(UsePeaks(DesiredMSStorageType.PeakElseProfile, new[] { scan }), true);
+                            BDASpecData data = scan.Spectrum(scan.PeakX.Length > 0, true);
                             y.Add(Enumerable.Range(0, data.XArray.Length).Where(i => filter.MzOfInterest.Any(r => InRange(data.XArray[i], r))).Sum(i => data.YArray[i]));
                         }
                     }
@@ -362,7 +362,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 ProfileY = Floats(element.Element("profile"), "y");
                 PeakX = Numbers(element.Element("peaks"), "x");
                 PeakY = Floats(element.Element("peaks"), "y");
-                BDASpecData data = Spectrum(UsePeaks(DesiredMSStorageType.PeakElseProfile, new[] { this }), true);
+                BDASpecData data = Spectrum(PeakX.Length > 0, true);
                 int top = Array.IndexOf(data.YArray, data.YArray.Max());
                 TIC = data.YArray.Sum();
                 BasePeakMz = data.XArray[top];
