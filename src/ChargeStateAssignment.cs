@@ -35,10 +35,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // RelativeTolerance is given in parts per million, and the wrapper takes a fraction.
             // For example, 7 ppm becomes 0.000007.
             double relativeTolerance_Fractional = parameters.RelativeTolerance / 1000000;
-            IsotopeModel tolerancetype = IsotopeModel.Averagine;
+            IsotopeModel tolerancetype = IsotopeModel.classic;
             if (parameters.RequirePeptideLikeAbundanceProfile)
             {
-                tolerancetype = IsotopeModel.classic;
+                tolerancetype = IsotopeModel.Averagine;
             }
             csaWrapper.SetParameters(tolerancetype, minimumChargeState, maximumChargeState, dummyPass, absoluteTolerance, relativeTolerance_Fractional);
             // This check runs after SetParameters, so an empty spectrum still builds and

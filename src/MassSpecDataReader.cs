@@ -341,12 +341,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             bool PeakFinding = false;
             bool bConvertData = true;
-            // Unlike the overload above, this one does not require both filters. If only one
-            // filter is given, FindPeaksInSpectrum dereferences the null one.
             if (peakMSFilter != null || peakMSMSFilter != null)
             {
                 PeakFinding = true;
                 bConvertData = false;
+                // check both are not null
+                if (peakMSFilter == null || peakMSMSFilter == null)
+                {
+                    throw (new Exception("Both peak filters must be specified if either is non-null, though they may have different values."));
+                }
             }
 
             IBDASpecData spectrum = m_BaseDataAccess.ReadSpectrum(rowNumber, bConvertData, storageType);

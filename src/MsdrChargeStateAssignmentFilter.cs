@@ -11,8 +11,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         internal const string ClassId = "704937A0-0509-4df6-A36A-3DD0BFBE1A4B";
 
         /// <summary>
-        /// This field backs RequirePeptideLikeAbundanceProfile, and when it is true the classic
-        /// isotope model is used instead of Averagine.
+        /// This field backs RequirePeptideLikeAbundanceProfile, and when it is true the peptide-like
+        /// Averagine isotope model is used instead of the classic one.
         /// </summary>
         private bool _restrictToC13 = false;
         /// <summary>

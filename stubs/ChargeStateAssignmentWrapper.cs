@@ -34,8 +34,8 @@ namespace Agilent.MassSpectrometry
         /// <summary>
         /// Starting from each peak in no cluster yet, tries the highest charge first and follows
         /// the peaks 1.00335 / z apart in m/z; a cluster of two or more gets the next id, from 1,
-        /// and its charge. With the classic model each member must be less abundant than the one
-        /// before it. Returns the number of peaks processed.
+        /// and its charge. With the Averagine model, a peptide-like profile, each member must be
+        /// less abundant than the one before it. Returns the number of peaks processed.
         /// </summary>
         public int AssignChargeStates(int[] index, double[] mz, double[] abundance, int[] charge, int[] assignedId)
         {
@@ -51,7 +51,7 @@ namespace Agilent.MassSpectrometry
                         double expected = mz[previous] + IsotopeSpacing / z;
                         if (assignedId[j] == 0
                             && Math.Abs(mz[j] - expected) <= m_AbsoluteTolerance + m_RelativeTolerance * expected
-                            && (m_Model != IsotopeModel.classic || abundance[j] < abundance[previous]))
+                            && (m_Model != IsotopeModel.Averagine || abundance[j] < abundance[previous]))
                         {
                             members.Add(j);
                         }

@@ -96,6 +96,13 @@ namespace MassSpecDataReaderTests
             reader.Deisotope(spectrum, new MsdrChargeStateAssignmentFilter());
             Assert.Equal(new[] { 300, 500, 700, 700.20067, 700.40134 }, spectrum.XArray);
             Assert.Equal(new float[] { 500, 1800, 300, 200, 100 }, spectrum.YArray);
+            IMsdrChargeStateAssignmentFilter peptideLike = new MsdrChargeStateAssignmentFilter();
+            peptideLike.RequirePeptideLikeAbundanceProfile = true;
+            ((BDASpecData)spectrum).SetData(new[] { 500, 500.50168 }, new float[] { 600, 1000 });
+            reader.Deisotope(spectrum, peptideLike);
+            Assert.Equal(new[] { 500, 500.50168 }, spectrum.XArray);
+            reader.Deisotope(spectrum, new MsdrChargeStateAssignmentFilter());
+            Assert.Equal(new float[] { 1600 }, spectrum.YArray);
         }
 
         [Fact]
