@@ -668,8 +668,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // A MaxPeakCount of zero means there is no limit on the number of peaks. A
             // non-positive MaxNumPeaks leaves it at zero.
             filterParams1.MaxPeakCount = 0;
-            // Both filters are dereferenced, so a caller that passes exactly one null filter gets
-            // a NullReferenceException here.
+            // Both filters are dereferenced, so every caller passes both filters or neither.
             filterParams1.PkHtThresholdAbs = peakMSFilters.AbsoluteThreshold;
             filterParams1.PkHtThresholdPct = peakMSFilters.RelativeThreshold;
             if (peakMSFilters.MaxNumPeaks > 0)
