@@ -35,12 +35,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // RelativeTolerance is given in parts per million, and the wrapper takes a fraction.
             // For example, 7 ppm becomes 0.000007.
             double relativeTolerance_Fractional = parameters.RelativeTolerance / 1000000;
-            IsotopeModel tolerancetype = IsotopeModel.classic;
+            IsotopeModel isotopeModel = IsotopeModel.classic;
             if (parameters.RequirePeptideLikeAbundanceProfile)
             {
-                tolerancetype = IsotopeModel.Averagine;
+                isotopeModel = IsotopeModel.Averagine;
             }
-            csaWrapper.SetParameters(tolerancetype, minimumChargeState, maximumChargeState, dummyPass, absoluteTolerance, relativeTolerance_Fractional);
+            csaWrapper.SetParameters(isotopeModel, minimumChargeState, maximumChargeState, dummyPass, absoluteTolerance, relativeTolerance_Fractional);
             // This check runs after SetParameters, so an empty spectrum still builds and
             // configures the wrapper before it throws.
             if (spectrum.XArray.Length == 0)
