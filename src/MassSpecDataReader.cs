@@ -622,9 +622,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     MinMaxRange ScanRange = new MinMaxRange();
                     ScanRange.Min = startTime;
                     ScanRange.Max = endTime;
-                    // A single IRange is assigned here, while GetSpectrum passes an array. The
-                    // cast relies on the chromatogram filter accepting a single range.
-                    extractChrom.ScanRange = (IRange)ScanRange;
+                    // A single IRange is assigned here, while GetSpectrum passes an array.
+                    extractChrom.ScanRange = ScanRange;
                 }
                 else
                 {
