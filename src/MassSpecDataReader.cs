@@ -424,8 +424,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 specFilter.DesiredMSStorageType = DesiredMSStorageType.PeakElseProfile;
             }
 
-            IBDASpecData[] spectrum = GetPeakDetectedSpectrum(specFilter, peakFilter, convertToMassNeeded);
-            return (spectrum);
+            return GetPeakDetectedSpectrum(specFilter, peakFilter, convertToMassNeeded);
 
 
         }
@@ -503,8 +502,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             specFilter.IonizationMode = ionMode;
             specFilter.IonPolarityFilter = ionPolarity;
 
-            IBDASpecData[] spectrum = null;
-            spectrum = GetPeakDetectedSpectrum(specFilter, peakFilter, true, peakFilterOnCentroid);
+            IBDASpecData[] spectrum = GetPeakDetectedSpectrum(specFilter, peakFilter, true, peakFilterOnCentroid);
 
             // Only the first matching spectrum is returned, and an empty result throws an index
             // exception.
@@ -581,8 +579,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             // The raw scan record is wrapped in an MSScanRecord object before it is returned to
             // callers.
-            IMSScanRecord m = new MSScanRecord(m_BaseDataAccess.GetScanRecord(rowNumber));
-            return m;
+            return new MSScanRecord(m_BaseDataAccess.GetScanRecord(rowNumber));
         }
 
         /// <summary>
@@ -632,8 +629,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 extractChrom.MSScanTypeFilter = scanType;
                 extractChrom.IonPolarityFilter = ionPolarity;
                 extractChrom.IonizationMode = ionMode;
-                IBDAChromData[] chroms = m_BaseDataAccess.GetChromatogram(extractChrom);
-                return (chroms);
+                return m_BaseDataAccess.GetChromatogram(extractChrom);
             }
             catch
             {
