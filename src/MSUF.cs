@@ -21,7 +21,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 // Both lines test TS.TraceError separately, so output appears only when the
                 // "MassSpecDataReader" switch is at Error level or higher.
-                Trace.WriteLineIf( MSUF.TS.TraceError, Tm.Caught );
+                Trace.WriteLineIf( MSUF.TS.TraceError, Messages.Caught );
                 Trace.WriteLineIf( MSUF.TS.TraceError, e );
             }
         }
@@ -38,7 +38,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             if ( e != null )
             {
-                Trace.WriteLineIf( MSUF.TS.TraceError, Tm.Caught );
+                Trace.WriteLineIf( MSUF.TS.TraceError, Messages.Caught );
                 Trace.WriteLineIf( MSUF.TS.TraceError, e );
                 // Writes the stack trace again as its own line after the full exception text.
                 Trace.WriteLineIf( MSUF.TS.TraceError, e.StackTrace );

@@ -3,12 +3,12 @@ using System.Resources;
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
-    /// The library's message texts, read from Tm.resx; MSUF.FormatMessageString reads the same
+    /// The library's message texts, read from Messages.resx; MSUF.FormatMessageString reads the same
     /// resources by key.
     /// </summary>
-    internal static class Tm
+    internal static class Messages
     {
-        private static readonly ResourceManager s_Resources = new ResourceManager(typeof(Tm));
+        private static readonly ResourceManager s_Resources = new ResourceManager(typeof(Messages));
 
         internal static string Caught
         {
