@@ -3,8 +3,8 @@ using System.Resources;
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
-    /// The library's message texts, read from Messages.resx; MSUF.FormatMessageString reads the same
-    /// resources by key.
+    /// The library's message texts, read from Messages.resx; MSUF.FormatMessageString reads the
+    /// same resources by key.
     /// </summary>
     internal static class Messages
     {
